@@ -1,0 +1,13 @@
+namespace Sage.Install.SparrowSDK.ToolKits.Spyglass
+{
+    public interface ISpyglassTest
+    {
+        string Name { get; set; }
+
+        SPYGLASS_TEST_TYPE GetTestType();
+
+        TestResult ExecuteTest();
+    }
+
+    
+}
