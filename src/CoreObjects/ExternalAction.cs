@@ -58,11 +58,8 @@ namespace Sage.Install.SparrowSDK.CoreObjects
 					case EXTERNALACTION_TYPE.LAUNCH_EXE:
 					case EXTERNALACTION_TYPE.LAUNCH_BATCHFILE:
                     case EXTERNALACTION_TYPE.LAUNCH_SCRIPT:
-						iRC = StdLib.LaunchFile(StrMan.ExpVar(this.File),StrMan.ExpVar(this.Flags),this.Wait,this.Hidden);
-						break;
-
 					case EXTERNALACTION_TYPE.OPEN_FILE:
-						
+						iRC = StdLib.LaunchFile(StrMan.ExpVar(this.File),StrMan.ExpVar(this.Flags),this.Wait,this.Hidden);
 						break;
 
 					case EXTERNALACTION_TYPE.OPEN_WEBPAGE:

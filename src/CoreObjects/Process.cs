@@ -3,10 +3,8 @@
 using System;
 using System.Diagnostics;
 using Sage.Install.SparrowSDK;
-using Sage.Install.SparrowSDK.Logging;
 using Sage.Install.SparrowSDK.Resources;
 using Sage.Install.SparrowSDK.Libraries;
-using Sage.Install.SparrowSDK.Logging.LogComponents;
 using System.Xml.Serialization;
 using System.IO;
 #endregion
@@ -226,8 +224,17 @@ namespace Sage.Install.SparrowSDK.CoreObjects {
 			}
 		}
 
+		/// <summary>
+		///  This function starts ProcessToStart with its Arguments, when it is set
+		/// </summary>
 		public void StartProcesses() {
-
+			try {
+				if( "" != this.ProcessToStart ) {
+					System.Diagnostics.Process.Start( this.ProcessToStart, this.Arguments );
+				}
+			} catch( Exception ex ) {
+				throw new ApplicationException( string.Format( Errors.ERROR_STARTING_PROCESS_2, this.Name ), ex );
+			}
 		}
 
 		/// <summary>

@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using Sage.Install.SparrowSDK;
-using Sage.Install.SparrowSDK.Logging;
 using Sage.Install.SparrowSDK.Libraries;
 using Sage.Install.SparrowSDK.Resources;
 using System.ServiceProcess;

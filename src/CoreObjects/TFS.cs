@@ -1,9 +1,7 @@
 #region using directive
 using System;
 using Sage.Install.SparrowSDK;
-using Sage.Install.SparrowSDK.Logging;
 using Sage.Install.SparrowSDK.Libraries;
-using Sage.Install.SparrowSDK.Logging.LogComponents;
 using Sage.Install.SparrowSDK.Resources;
 using System.Security.Cryptography;
 using System.Xml;

@@ -5,7 +5,6 @@ using System.Security;
 
 using Sage.Install.SparrowSDK.Libraries;
 using Sage.Install.SparrowSDK.CoreObjects;
-using Sage.Install.SparrowSDK.Properties;
 using Sage.Install.SparrowSDK.ToolKits;
 
 namespace Sage.Install.SparrowSDK.ToolKits

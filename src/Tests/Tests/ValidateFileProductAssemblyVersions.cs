@@ -73,7 +73,7 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 									{
 										oTestResult.Details.Add(new Detail("   The Major, Minor, Build, and Revision " +
 											"version fields for File, Product, and Assembly versions match.", "", SPYGLASS_TESTRESULT_FLAGS.Success));
-										oTestResult.eStatusFlags &= SPYGLASS_TESTRESULT_FLAGS.Success;
+										oTestResult.eStatusFlags |= SPYGLASS_TESTRESULT_FLAGS.Success;
 									}
 									else
 									{
@@ -81,7 +81,7 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 											"versions do not match:  p = v" + vFileVer.ToString() + ", f = v" +
 											vProdVer.ToString() + ", a = v" + vAssemBlyVer.ToString(), "",
 											SPYGLASS_TESTRESULT_FLAGS.Warning));
-										oTestResult.eStatusFlags &= SPYGLASS_TESTRESULT_FLAGS.Warning;
+										oTestResult.eStatusFlags |= SPYGLASS_TESTRESULT_FLAGS.Warning;
 									}
 
 									if ((vFileVer.Major == vProdVer.Major) &&
@@ -92,7 +92,7 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 									{
 										oTestResult.Details.Add(new Detail("   The Major and Minor " +
 											"version fields for File, Product, and Assembly match.", "", SPYGLASS_TESTRESULT_FLAGS.Success));
-										oTestResult.eStatusFlags &= SPYGLASS_TESTRESULT_FLAGS.Success;
+										oTestResult.eStatusFlags |= SPYGLASS_TESTRESULT_FLAGS.Success;
 									}
 									else
 									{
@@ -100,7 +100,7 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 											"version fields for File, Product, and Assembly do not match:  p = v" +
 											vFileVer.ToString() + ", f = v" + vProdVer.ToString() + ", a = v" +
 											vAssemBlyVer.ToString(), "", SPYGLASS_TESTRESULT_FLAGS.Failure));
-										oTestResult.eStatusFlags &= SPYGLASS_TESTRESULT_FLAGS.Failure;
+										oTestResult.eStatusFlags |= SPYGLASS_TESTRESULT_FLAGS.Failure;
 									}
 								}
 								catch (Exception e)

@@ -48,13 +48,13 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 						{
 							oTestResult.Details.Add(new Detail("   Product Manifest Version [" + oProduct.ProductManifestVersion +
 								"] = Patch Version [" + sPatchVersion + "]", "", SPYGLASS_TESTRESULT_FLAGS.Success));
-							oTestResult.eStatusFlags &= SPYGLASS_TESTRESULT_FLAGS.Success;
+							oTestResult.eStatusFlags |= SPYGLASS_TESTRESULT_FLAGS.Success;
 						}
 						else
 						{
 							oTestResult.Details.Add(new Detail("   Product Manifest Version [" + oProduct.ProductManifestVersion +
 								"] != Patch Version [" + sPatchVersion + "]", "", SPYGLASS_TESTRESULT_FLAGS.Failure));
-							oTestResult.eStatusFlags &= SPYGLASS_TESTRESULT_FLAGS.Failure;
+							oTestResult.eStatusFlags |= SPYGLASS_TESTRESULT_FLAGS.Failure;
 						}
 					}
 					else
@@ -64,13 +64,13 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 							oTestResult.Details.Add(new Detail("   Product Version = '', Product Name " +
 								"found in AssociatedApplications String.", "",
 								SPYGLASS_TESTRESULT_FLAGS.Success));
-							oTestResult.eStatusFlags &= SPYGLASS_TESTRESULT_FLAGS.Success;
+							oTestResult.eStatusFlags |= SPYGLASS_TESTRESULT_FLAGS.Success;
 						}
 						else
 						{
 							oTestResult.Details.Add(new Detail("   Product Version = '', Product Name " +
 								"not found AssociatedApplications String.", "", SPYGLASS_TESTRESULT_FLAGS.Failure));
-							oTestResult.eStatusFlags &= SPYGLASS_TESTRESULT_FLAGS.Failure;
+							oTestResult.eStatusFlags |= SPYGLASS_TESTRESULT_FLAGS.Failure;
 						}
 					}
 				}

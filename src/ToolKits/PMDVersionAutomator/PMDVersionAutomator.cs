@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
 using FileAndVersion = Sage.Install.SparrowSDK.Libraries.StdLib.FileAndVersion;
-using Sage.Install.SparrowSDK.Utilities;
 using Sage.Install.SparrowSDK.CoreObjects;
+using Sage.Install.SparrowSDK.Libraries;
 
 namespace Sage.Install.SparrowSDK.ToolKits
 {
@@ -107,92 +107,113 @@ namespace Sage.Install.SparrowSDK.ToolKits
         /// <returns></returns>
         private bool SetMaxVersionsBySourceUpdateFolder()
         {
-            bool result = false;
-            if (this.SourceUpdateFolder != "")
+            if (this.SourceUpdateFolder == "")
             {
-                ArrayList avFiles   = GetFileVersionsFromFolder( this.SourceUpdateFolder );
-                Patch p             = this.RetrievePatchFromPath( System.IO.Path.GetDirectoryName( this.SourcePMD ) );
-                Version rev;
-                foreach( Product product in p.Products)
+                return false;
+            }
+            return this.SetMaxVersions( GetFileVersionsFromFolder( this.SourceUpdateFolder ) );
+        }
+
+        /// <summary>
+        /// Steps through the Secondary Update directory and performs maximum versioning of the Source PMD
+        /// </summary>
+        /// <returns></returns>
+        private bool SetMaxVersionsBySecondaryUdpateFolder()
+        {
+            if (this.SecondaryUpdateFolder == "")
+            {
+                return false;
+            }
+            return this.SetMaxVersions( GetFileVersionsFromFolder( this.SecondaryUpdateFolder ) );
+        }
+
+        /// <summary>
+        /// Steps through the files the Secondary PMD lists and performs maximum versioning of the Source PMD
+        /// </summary>
+        /// <returns></returns>
+        private bool SetMaxVersionsBySecondaryPMD()
+        {
+            this._SecondaryPatch = this.RetrievePatchFromPMD( this.SecondaryPMD );
+            if (this._SecondaryPatch == null)
+            {
+                return false;
+            }
+            return this.SetMaxVersions( GetFileVersionsFromPMD( this._SecondaryPatch ) );
+        }
+
+        /// <summary>
+        /// Sets the max versions of the Source PMD's files from the given file versions and writes it back
+        /// </summary>
+        /// <param name="avFiles">The FileAndVersion of each file to version by</param>
+        /// <returns></returns>
+        private bool SetMaxVersions( ArrayList avFiles )
+        {
+            Patch p             = this.RetrievePatchFromPath( System.IO.Path.GetDirectoryName( this.SourcePMD ) );
+            Version rev;
+            foreach( Product product in p.Products)
+            {
+                Console.WriteLine("   Iterating through Product: " + product.Name);
+                foreach( PatchFile pfile in product.Files )
                 {
-                    Console.WriteLine("   Iterating through Product: " + product.Name);
-                    foreach( PatchFile pfile in product.Files )
+                    Console.WriteLine("     Examining File: " + pfile.SourceFile);
+                    foreach( FileAndVersion fav in avFiles )
                     {
-                        Console.WriteLine("     Examining File: " + pfile.SourceFile);
-                        foreach( FileAndVersion fav in avFiles )
+                        if( System.IO.Path.GetFileName( fav.FileName ).ToLower() == pfile.SourceFile.ToLower() )
                         {
-                            if( System.IO.Path.GetFileName( fav.FileName ).ToLower() == pfile.SourceFile.ToLower() )
+                            rev = null;
+                            if( fav.FileVersion != null 
+                                && !pfile.SourceFile.ToLower().StartsWith("interop")
+                                && pfile.MaxVersion != pfile.MinVersion)
                             {
-                                rev = null;
-                                if( fav.FileVersion != null 
-                                    && !pfile.SourceFile.ToLower().StartsWith("interop")
-                                    && pfile.MaxVersion != pfile.MinVersion)
+                                try
                                 {
-                                    try
+                                    rev = fav.FileVersion;
+                                    Console.WriteLine( fav.FileName + " -> " + rev.ToString() );
+                                    switch( this._eVersioningMethod )
                                     {
-                                        rev = fav.FileVersion;
-                                        Console.WriteLine( fav.FileName + " -> " + rev.ToString() );
-                                        switch( this._eVersioningMethod )
-                                        {
-                                            case VERSIONING_METHOD.SET_MAX_EQUALS:
+                                        case VERSIONING_METHOD.SET_MAX_EQUALS:
+                                            pfile.MaxVersion = fav.FileVersionString;
+                                            break;
+                                        case VERSIONING_METHOD.SET_MAX_EQUALS_MINUS_ONE:
+                                        default:
+                                            if( product.DetachedKeyFile && 
+                                                product.KeyFile.ToUpper() == pfile.TargetFile.ToUpper() )
+                                            {
                                                 pfile.MaxVersion = fav.FileVersionString;
-                                                break;
-                                            case VERSIONING_METHOD.SET_MAX_EQUALS_MINUS_ONE:
-                                            default:
-                                                if( product.DetachedKeyFile && 
-                                                    product.KeyFile.ToUpper() == pfile.TargetFile.ToUpper() )
+                                            }
+                                            else if( rev != null )
+                                            {
+                                                if( rev.Revision > 0 )
                                                 {
-                                                    pfile.MaxVersion = fav.FileVersionString;
+                                                    rev = new Version( rev.Major, rev.Minor, rev.Build, rev.Revision - 1);
                                                 }
-                                                else if( rev != null )
+                                                else if( rev.Build > 0 && rev.Revision == 0 )
                                                 {
-                                                    if( rev.Revision > 0 )
-                                                    {
-                                                        rev = new Version( rev.Major, rev.Minor, rev.Build, rev.Revision - 1);
-                                                    }
-                                                    else if( rev.Build > 0 && rev.Revision == 0 )
-                                                    {
-                                                        rev = new Version( rev.Major, rev.Minor, rev.Build - 1, 9999);
-                                                    }
-                                                    else if( rev.Minor > 0 && rev.Build == 0 && rev.Revision == 0 )
-                                                    {
-                                                        rev = new Version( rev.Major, rev.Minor, 0, 0);
-                                                    }
-                                                    pfile.MaxVersion = rev.ToString();
+                                                    rev = new Version( rev.Major, rev.Minor, rev.Build - 1, 9999);
                                                 }
-                                                else
+                                                else if( rev.Minor > 0 && rev.Build == 0 && rev.Revision == 0 )
                                                 {
-                                                    pfile.MaxVersion = "";
+                                                    rev = new Version( rev.Major, rev.Minor, 0, 0);
                                                 }
-                                                break;
-                                        }
+                                                pfile.MaxVersion = rev.ToString();
+                                            }
+                                            else
+                                            {
+                                                pfile.MaxVersion = "";
+                                            }
+                                            break;
                                     }
-                                    catch
-                                    {
-                                    }
+                                }
+                                catch
+                                {
                                 }
                             }
                         }
                     }
                 }
-                p.WriteXML( this.SourcePMD );
-                result = true;
             }
-            return result;
-        }
-
-        private bool SetMaxVersionsBySecondaryUdpateFolder()
-        {
-            bool result = false;
-
-            return result;
-        }
-
-        private bool SetMaxVersionsBySecondaryPMD()
-        {
-            bool result = false;
-
-            return result;
+            p.WriteXML( this.SourcePMD );
+            return true;
         }
 
         private ArrayList GetFileVersionsFromFolder(string FolderToCheck)
@@ -221,6 +242,13 @@ namespace Sage.Install.SparrowSDK.ToolKits
         private ArrayList GetFileVersionsFromPMD(Patch patch)
         {
             ArrayList result = new ArrayList();
+            foreach( Product product in patch.Products )
+            {
+                foreach( PatchFile pfile in product.Files )
+                {
+                    result.Add( new FileAndVersion( StrMan.ExpVar( pfile.Source() ) ) );
+                }
+            }
             return result;
         }
 

@@ -29,7 +29,7 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass
 		public void AddPreviousUpdatePath(string sUpdatePath)
 		{
 			if ((Directory.Exists(sUpdatePath)) &&
-				(File.Exists(Path.Combine(sUpdatePath, "PatchManifest.xml "))))
+				(File.Exists(Path.Combine(sUpdatePath, "PatchManifest.xml"))))
 			{
 				this._alPreviousUpdatePaths.Add(sUpdatePath);
 			}

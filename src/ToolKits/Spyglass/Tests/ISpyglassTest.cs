@@ -4,6 +4,8 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass
     {
         string Name { get; set; }
 
+        void Initialize(SpyglassTestContext stc);
+
         SPYGLASS_TEST_TYPE GetTestType();
 
         TestResult ExecuteTest();

@@ -44,7 +44,8 @@ namespace Sage.Install.SparrowSDK.CoreObjects
 
         #region "SCC Connector"
         [XmlArrayAttribute("SCC"),
-        XmlArrayItemAttribute("TFS", typeof(TFS))]
+        XmlArrayItemAttribute("TFS", typeof(TFS)),
+        XmlArrayItemAttribute("StarTeam", typeof(StarTeam))]
         public ArrayList SCC = new ArrayList();
 
         #endregion

@@ -43,6 +43,7 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 								else
 								{
 									trOut.Details.Add( new Detail( "The file fails the binary compare.", "", SPYGLASS_TESTRESULT_FLAGS.Failure ) );
+									trOut.eStatusFlags	= SPYGLASS_TESTRESULT_FLAGS.Failure;
 								}
 							}
 							else
