@@ -136,6 +136,23 @@ namespace SparrowSDK.Tests
         }
 
         [Fact]
+        public void GetProductManifestPathFindsTheSharedProductManifest()
+        {
+            string manifest = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Sage\ProductManifest.xml");
+            Assert.False(File.Exists(manifest));
+            File.WriteAllText(manifest, "<ProductManifest />");
+            try
+            {
+                Assert.Equal(manifest, StdLib.GetProductManifestPath());
+            }
+            finally
+            {
+                File.Delete(manifest);
+            }
+            Assert.Equal("", StdLib.GetProductManifestPath());
+        }
+
+        [Fact]
         public void ScreenFileRefusesWithoutTheActivationLibrary()
         {
             string screen = Path.Combine(TestSupport.NewFolder(), "asbu.scr");
