@@ -47,7 +47,7 @@ namespace SparrowSDK.Tests
         private static void AssertResult(TestResult result, SPYGLASS_TESTRESULT_FLAGS status, string detail)
         {
             Assert.Equal(status, result.eStatusFlags);
-            Assert.Contains(result.Details.Cast<Detail>(), d => d.Text.Contains(detail) && (d.eStatusFlags == status || status == SPYGLASS_TESTRESULT_FLAGS.Success));
+            Assert.Contains(result.Details.Cast<Detail>(), d => d.Text.Contains(detail) && d.eStatusFlags == status);
         }
 
         [Fact]
