@@ -81,6 +81,9 @@ namespace SparrowSDK.Tests
                 RegistryAction get = action(REGISTRY_ACTION.get_data, "Path", "GetPathFromFilename()");
                 get.PerformAction();
                 Assert.Equal("/opt/new", get.ValueData);
+                RegistryAction plain = new RegistryAction("test", Registry.CurrentUser, subKey, REGISTRY_ACTION.get_data, "Path");
+                plain.PerformAction();
+                Assert.Equal("/opt/new/app.exe", plain.ValueData);
 
                 action(REGISTRY_ACTION.delete_value, "Path", null).PerformAction();
                 Assert.Null(Registry.CurrentUser.OpenSubKey(subKey).GetValue("Path"));

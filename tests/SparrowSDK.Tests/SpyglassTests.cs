@@ -151,6 +151,10 @@ namespace SparrowSDK.Tests
 
             TestSupport.WriteDll(sample.Backup, "2.0.0.0");
             AssertResult(sample.Run<ProductFilesPassVersionChecks>(), SPYGLASS_TESTRESULT_FLAGS.Failure, "(v2.0.0.0) does not meet the min, max");
+
+            sample.Product.Files.Add(TestSupport.NewFile("Lib.dll", sample.App.SourceFolder, "1.0.0.0", "1.2.3.3"));
+            TestSupport.WriteDll(Path.Combine(Path.GetDirectoryName(sample.Backup), "Lib.dll"), "1.2.3.4");
+            AssertResult(sample.Run<ProductFilesPassVersionChecks>(), SPYGLASS_TESTRESULT_FLAGS.Failure, "(v2.0.0.0) does not meet the min, max");
         }
 
         [Fact]
@@ -199,6 +203,7 @@ namespace SparrowSDK.Tests
             report.TestResults.Add(new TestResult("passed", SPYGLASS_TESTRESULT_FLAGS.Success));
             report.TestResults.Add(new TestResult("failed", SPYGLASS_TESTRESULT_FLAGS.Failure));
             report.TestResults.Add(new TestResult("warned", SPYGLASS_TESTRESULT_FLAGS.Warning));
+            report.TestResults.Add(new TestResult("unrun", SPYGLASS_TESTRESULT_FLAGS.Null));
             string file = Path.Combine(sample.Root, "SpyglassReport.xml");
 
             report.WriteXML(file);
@@ -207,9 +212,9 @@ namespace SparrowSDK.Tests
             XmlDocument document = new XmlDocument();
             document.Load(file);
             XmlElement root = document.DocumentElement;
-            Assert.Equal(new[] { "1", "1", "1", "Sample" },
-                new[] { root.GetAttribute("Successes"), root.GetAttribute("Failures"), root.GetAttribute("Warnings"), root.GetAttribute("PatchName") });
-            Assert.Equal(3, root.SelectNodes("TestResults/TestResult").Count);
+            Assert.Equal(new[] { "1", "1", "1", "1", "Sample" }, new[] { root.GetAttribute("Successes"), root.GetAttribute("Failures"),
+                root.GetAttribute("Warnings"), root.GetAttribute("Nulls"), root.GetAttribute("PatchName") });
+            Assert.Equal(4, root.SelectNodes("TestResults/TestResult").Count);
         }
 
         [Fact]

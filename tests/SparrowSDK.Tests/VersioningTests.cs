@@ -91,6 +91,21 @@ namespace SparrowSDK.Tests
         }
 
         [Fact]
+        public void ExecuteVersionsTheGivenManifestAndFailsWithoutOne()
+        {
+            string root = TestSupport.NewFolder();
+            string custom = Path.Combine(root, "Custom.xml");
+            File.Move(WriteManifest(root, new Product("Accounting", "2.0", "App.dll"), "App.dll"), custom);
+            WriteManifest(root, new Product("Estimating", "2.0", "Other.dll"), "Other.dll");
+            TestSupport.WriteDll(Path.Combine(root, "Files", "App.dll"), "1.2.3.4");
+
+            Assert.True(new PMDVersionAutomator(VERSIONING_ACTION.SET_MAX_BY_SOURCE_UPDATE,
+                VERSIONING_METHOD.SET_MAX_EQUALS, custom, "", Path.Combine(root, "Files"), "").Execute());
+            Assert.Equal(new[] { "1.2.3.4" }, MaxVersions(custom));
+            Assert.False(new PMDVersionAutomator().Execute());
+        }
+
+        [Fact]
         public void SecondaryUpdateSetsMaxEqualToTheSecondaryFolderVersions()
         {
             string root = TestSupport.NewFolder();

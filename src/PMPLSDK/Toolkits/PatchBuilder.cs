@@ -82,6 +82,7 @@ namespace Sage.Install.SparrowSDK.ToolKits
             catch (Exception ex)
             {
                 Console.Error.Write("ERROR: " + ex.Message);
+                bAllOK = false;
             }
 
             return bAllOK;

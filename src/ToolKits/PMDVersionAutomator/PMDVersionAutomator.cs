@@ -148,8 +148,12 @@ namespace Sage.Install.SparrowSDK.ToolKits
         /// <returns></returns>
         private bool SetMaxVersions( ArrayList avFiles )
         {
-            Patch p             = this.RetrievePatchFromPath( System.IO.Path.GetDirectoryName( this.SourcePMD ) );
+            Patch p             = this.RetrievePatchFromPMD( this.SourcePMD );
             Version rev;
+            if( p == null )
+            {
+                return false;
+            }
             foreach( Product product in p.Products)
             {
                 Console.WriteLine("   Iterating through Product: " + product.Name);
@@ -219,13 +223,13 @@ namespace Sage.Install.SparrowSDK.ToolKits
         private ArrayList GetFileVersionsFromFolder(string FolderToCheck)
         {
             ArrayList result = new ArrayList();
-            foreach( string fn in System.IO.Directory.GetFiles(FolderToCheck) )
-            {
-                FileAndVersion fav = new FileAndVersion( fn );
-                result.Insert(0, fav);
-            }
             if( System.IO.Directory.Exists( FolderToCheck ) )
             {
+                foreach( string fn in System.IO.Directory.GetFiles(FolderToCheck) )
+                {
+                    FileAndVersion fav = new FileAndVersion( fn );
+                    result.Insert(0, fav);
+                }
                 foreach( string folder in System.IO.Directory.GetDirectories(FolderToCheck) )
                 {
                     ArrayList subFolder = this.GetFileVersionsFromFolder( folder );

@@ -73,7 +73,10 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass
 				{
 					foreach(TestResult TestResult in TestResults)
 					{
-						iNulls++;
+						if ( SPYGLASS_TESTRESULT_FLAGS.Null == TestResult.eStatusFlags )
+						{
+							iNulls++;
+						}
 					}
 				}
 				catch

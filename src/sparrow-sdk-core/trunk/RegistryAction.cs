@@ -392,7 +392,7 @@ namespace Sage.Install.SparrowSDK.CoreObjects
         {
             get
             {
-                return this._oValueData.ToString();
+                return this._oValueData == null ? null : this._oValueData.ToString();
             }
             set
             {

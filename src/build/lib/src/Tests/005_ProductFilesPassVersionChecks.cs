@@ -66,7 +66,10 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 										" (v" + vLocalFile.ToString() + ")" +
 										" meets the max + 1 version (v" + vMin.ToString() + ", " + vMax.ToString() + ")" +
 										" version requirement.", "", SPYGLASS_TESTRESULT_FLAGS.Warning ) );
-									trOut.eStatusFlags	= SPYGLASS_TESTRESULT_FLAGS.Warning;
+									if ( SPYGLASS_TESTRESULT_FLAGS.Failure != trOut.eStatusFlags )
+									{
+										trOut.eStatusFlags	= SPYGLASS_TESTRESULT_FLAGS.Warning;
+									}
 								}
 								else
 								{
