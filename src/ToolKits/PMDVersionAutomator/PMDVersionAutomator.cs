@@ -88,7 +88,7 @@ namespace Sage.Install.SparrowSDK.ToolKits
                     break;
                 case VERSIONING_ACTION.SET_MAX_BY_SECONDARY_UPDATE:
                     Console.WriteLine("   Setting Max Versions by Secondary Update.");
-                    result = result && SetMaxVersionsBySecondaryUdpateFolder();
+                    result = result && SetMaxVersionsBySecondaryUpdateFolder();
                     break;
                 case VERSIONING_ACTION.SET_MAX_BY_SECONDARY_PMD:
                     Console.WriteLine("   Setting Max Versions by Secondary PMD.");
@@ -118,7 +118,7 @@ namespace Sage.Install.SparrowSDK.ToolKits
         /// Steps through the Secondary Update directory and performs maximum versioning of the Source PMD
         /// </summary>
         /// <returns></returns>
-        private bool SetMaxVersionsBySecondaryUdpateFolder()
+        private bool SetMaxVersionsBySecondaryUpdateFolder()
         {
             if (this.SecondaryUpdateFolder == "")
             {

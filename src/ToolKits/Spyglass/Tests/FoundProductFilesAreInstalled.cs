@@ -19,11 +19,11 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 
 		public override TestResult ExecuteTest()
 		{
-			string sCD = "This test first determines what products are installed on the current machine.  " +
+			string sDescription = "This test first determines what products are installed on the current machine.  " +
 				"If installed it then does a binary compare of all the files in the patch against those on the machine.  " +
 				"The following file types are ignored:  .scr, .dct, and .chm.  Note:  This is not a test for insuring " +
 				"whether or not the files should be installed, only that they are when their corresponding Products are found.";
-			TestResult oTestResult = new TestResult(this.Name, sCD);
+			TestResult oTestResult = new TestResult(this.Name, sDescription);
 			oTestResult.eStatusFlags = SPYGLASS_TESTRESULT_FLAGS.Null;
     		
 			try

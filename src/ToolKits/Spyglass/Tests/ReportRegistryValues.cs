@@ -17,10 +17,10 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 
 		public override TestResult ExecuteTest()
 		{
-			string sCD = "This test reports important and frequently used variables that are assigned " +
+			string sDescription = "This test reports important and frequently used variables that are assigned " +
 				"based on values in the Windows registry.  Note:  Since this is for reporting out information only " +
 				"failures and abnormal exits can safely be ignored.";
-			TestResult oTestResult = new TestResult(this.Name, sCD);
+			TestResult oTestResult = new TestResult(this.Name, sDescription);
 			oTestResult.eStatusFlags = SPYGLASS_TESTRESULT_FLAGS.Null;
     
 			try

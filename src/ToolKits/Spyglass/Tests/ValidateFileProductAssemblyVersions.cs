@@ -25,12 +25,12 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 			string sExt;
 			string sFilePath;
 			FileVersionInfo oFileVerInfo = null;
-			Version vFileVer, vProdVer, vAssemBlyVer;
+			Version vFileVer, vProdVer, vAssemblyVer;
     
-			string sUD = "Insure that the major and minor version numbers of the Assembly, File, and " +
+			string sDescription = "Insure that the major and minor version numbers of the Assembly, File, and " +
 				"Product versions match.  If not raise a failure.  Also raises warnings if all " +
 				"four don't match.";
-			TestResult oTestResult = new TestResult(this.Name, sUD);
+			TestResult oTestResult = new TestResult(this.Name, sDescription);
 			oTestResult.eStatusFlags = SPYGLASS_TESTRESULT_FLAGS.Null;
     
 			try
@@ -54,22 +54,22 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 									vProdVer = new Version(oFileVerInfo.ProductVersion);
 									try
 									{
-										vAssemBlyVer = Assembly.LoadFile(sFilePath).GetName().Version;
+										vAssemblyVer = Assembly.LoadFile(sFilePath).GetName().Version;
 									}
 									catch
 									{
-										vAssemBlyVer = new Version("0.0.0.0");
+										vAssemblyVer = new Version("0.0.0.0");
 									}
                     
 									if ((vFileVer.Major == vProdVer.Major) &&
 										(vFileVer.Minor == vProdVer.Minor) &&
 										(vFileVer.Build == vProdVer.Build) &&
 										(vFileVer.Revision == vProdVer.Revision) &&
-										((vFileVer.Major == vAssemBlyVer.Major) &&
-										(vFileVer.Minor == vAssemBlyVer.Minor) &&
-										(vFileVer.Build == vAssemBlyVer.Build) &&
-										(vFileVer.Revision == vAssemBlyVer.Revision) ||
-										(vAssemBlyVer.ToString() == "0.0.0.0")))
+										((vFileVer.Major == vAssemblyVer.Major) &&
+										(vFileVer.Minor == vAssemblyVer.Minor) &&
+										(vFileVer.Build == vAssemblyVer.Build) &&
+										(vFileVer.Revision == vAssemblyVer.Revision) ||
+										(vAssemblyVer.ToString() == "0.0.0.0")))
 									{
 										oTestResult.Details.Add(new Detail("   The Major, Minor, Build, and Revision " +
 											"version fields for File, Product, and Assembly versions match.", "", SPYGLASS_TESTRESULT_FLAGS.Success));
@@ -79,16 +79,16 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 									{
 										oTestResult.Details.Add(new Detail("   The Major, Minor, Build, and Revision " +
 											"versions do not match:  p = v" + vFileVer.ToString() + ", f = v" +
-											vProdVer.ToString() + ", a = v" + vAssemBlyVer.ToString(), "",
+											vProdVer.ToString() + ", a = v" + vAssemblyVer.ToString(), "",
 											SPYGLASS_TESTRESULT_FLAGS.Warning));
 										oTestResult.eStatusFlags |= SPYGLASS_TESTRESULT_FLAGS.Warning;
 									}
 
 									if ((vFileVer.Major == vProdVer.Major) &&
 										(vFileVer.Minor == vProdVer.Minor) &&
-										((vFileVer.Major == vAssemBlyVer.Major) &&
-										(vFileVer.Minor == vAssemBlyVer.Minor) ||
-										(vAssemBlyVer.ToString() == "0.0.0.0")))
+										((vFileVer.Major == vAssemblyVer.Major) &&
+										(vFileVer.Minor == vAssemblyVer.Minor) ||
+										(vAssemblyVer.ToString() == "0.0.0.0")))
 									{
 										oTestResult.Details.Add(new Detail("   The Major and Minor " +
 											"version fields for File, Product, and Assembly match.", "", SPYGLASS_TESTRESULT_FLAGS.Success));
@@ -99,7 +99,7 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 										oTestResult.Details.Add(new Detail("   The Major and Minor " +
 											"version fields for File, Product, and Assembly do not match:  p = v" +
 											vFileVer.ToString() + ", f = v" + vProdVer.ToString() + ", a = v" +
-											vAssemBlyVer.ToString(), "", SPYGLASS_TESTRESULT_FLAGS.Failure));
+											vAssemblyVer.ToString(), "", SPYGLASS_TESTRESULT_FLAGS.Failure));
 										oTestResult.eStatusFlags |= SPYGLASS_TESTRESULT_FLAGS.Failure;
 									}
 								}

@@ -20,11 +20,11 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 		#region SpyglassTestBase Overrides
 		public override TestResult ExecuteTest()
 		{
-			string sUD = "Checks that the backups folder on the target machine contains all the " +
+			string sDescription = "Checks that the backups folder on the target machine contains all the " +
 				"correct files.  Note:  This cannot determine if the files are the correct files " +
 				"since the ones in the installation locations should have been modified during installation " +
 				"of the patch.";
-			TestResult oTestResult = new TestResult(this.Name, sUD);
+			TestResult oTestResult = new TestResult(this.Name, sDescription);
 			oTestResult.eStatusFlags = SPYGLASS_TESTRESULT_FLAGS.Null;
 
 			try

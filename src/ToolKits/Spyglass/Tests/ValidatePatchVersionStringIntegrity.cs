@@ -23,10 +23,10 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 			string sPatchVersion;
 			string sAssociatedApplications;
     
-			string sUD = "Check that each Product Version matches the Patch level PatchVersion.  If " +
+			string sDescription = "Check that each Product Version matches the Patch level PatchVersion.  If " +
 				"the Product Version is an empty string, make sure the Product is listed in " +
 				"the Patch level Associated Applications string.";
-			TestResult oTestResult = new TestResult(this.Name, sUD);
+			TestResult oTestResult = new TestResult(this.Name, sDescription);
 			oTestResult.eStatusFlags = SPYGLASS_TESTRESULT_FLAGS.Null;
     
 			try

@@ -21,9 +21,9 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 
 		public override TestResult ExecuteTest()
 		{
-			string sCD = "Verify that files marked as detached key files in the Patch Manifest " +
+			string sDescription = "Verify that files marked as detached key files in the Patch Manifest " +
 				"Definition are not included in the built patch.";
-			TestResult oTestResult = new TestResult(this.Name, sCD);
+			TestResult oTestResult = new TestResult(this.Name, sDescription);
 			oTestResult.eStatusFlags = SPYGLASS_TESTRESULT_FLAGS.Null;
 
 			try
