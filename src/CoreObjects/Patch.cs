@@ -147,7 +147,6 @@ namespace Sage.Install.SparrowSDK.CoreObjects
                 try
                 {
                     XmlSerializer xsInProduct = new XmlSerializer(typeof(Patch));
-                    System.Reflection.Assembly currentAssembly = System.Reflection.Assembly.GetExecutingAssembly();
                     TextReader readXML = new StreamReader(sFullyQualifiedPatchManifestXML);
                     objAppUpgrade = (Patch)xsInProduct.Deserialize(readXML);
                     readXML.Close();

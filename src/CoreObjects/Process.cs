@@ -243,8 +243,7 @@ namespace Sage.Install.SparrowSDK.CoreObjects {
 		/// </summary>
 		private System.Diagnostics.Process[] GetProcesses() {
 			try {
-				System.Diagnostics.Process[] temp = System.Diagnostics.Process.GetProcessesByName( this.Name );
-				return	temp;
+				return	System.Diagnostics.Process.GetProcessesByName( this.Name );
 			} catch( Exception ex ) {
 				throw new ApplicationException( String.Format( Errors.ERROR_FINDING_PROCESS, this._sName ), ex );
 			}

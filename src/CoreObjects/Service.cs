@@ -284,7 +284,6 @@ namespace Sage.Install.SparrowSDK.CoreObjects {
 			try {
 				if( ( null != service ) && ( 0 < sFilename.Length ) ) {
 					System.Diagnostics.Process process = new System.Diagnostics.Process();
-					string temp = StrMan.ExpVar( sFilename );
 					process.StartInfo.Arguments = " /u \"" + StrMan.ExpVar( sFilename ) + "\"";
 					process.StartInfo.FileName = Path.Combine( Environment.GetEnvironmentVariable( "windir" ), Paths.DOT_NET_2_FOLDER + @"\InstallUtil.exe" );
 					process.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;

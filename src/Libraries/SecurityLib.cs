@@ -25,7 +25,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 				//Assign the credential to the Credentials property on the 
 				//WebRequest object.
 				wr1.Credentials = nc;
-				WebResponse myResponse = wr1.GetResponse();
+				wr1.GetResponse();
 			}
 			catch (Exception ex)
 			{

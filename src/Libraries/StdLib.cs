@@ -30,7 +30,7 @@ namespace Sage.Install.SparrowSDK.Libraries
         public static string ExecutingAssemblyPath()
         {
             //use context of executing assembly
-            string sPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().CodeBase.ToString());
+            string sPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().CodeBase);
             //strip leading file:\ chars if running from a virtual directory
             if (sPath.ToLower().StartsWith(@"file:\"))
                 sPath = sPath.Substring(6) + @"\";
@@ -215,7 +215,7 @@ namespace Sage.Install.SparrowSDK.Libraries
                 // Compare the contents 64 bits at a time
                 if (bReturn)
                 {
-                    int iCount = (int)Math.Ceiling((double)fileInfo.Length / (float)8);
+                    int iCount = (int)Math.Ceiling((double)fileInfo.Length / 8);
                     using (FileStream fs = fileInfo.OpenRead())
                     {
                         using (FileStream fs2 = fileInfo2.OpenRead())

@@ -229,9 +229,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string s = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-
-					return s;
+					return Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 				}
 				catch
 				{
@@ -247,9 +245,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string CDVersion = GetStringFromRegistryValue(HKLM_Software_Timberline_General, "CDVersion");
-
-					return CDVersion;
+					return GetStringFromRegistryValue(HKLM_Software_Timberline_General, "CDVersion");
 				}
 				catch
 				{
@@ -265,9 +261,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string AccountingVersion = GetStringFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Accounting, "CurrentVersion");
-
-					return AccountingVersion;
+					return GetStringFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Accounting, "CurrentVersion");
 				}
 				catch
 				{
@@ -283,9 +277,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string EstimatingVersion = GetStringFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Estimating, "Version");
-
-					return EstimatingVersion;
+					return GetStringFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Estimating, "Version");
 				}
 				catch
 				{
@@ -301,9 +293,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string AccountingPath = GetFolderFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Accounting, "InstallPath");
-
-					return AccountingPath;
+					return GetFolderFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Accounting, "InstallPath");
 				}
 				catch
 				{
@@ -319,9 +309,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string EstimatingPath = GetFolderFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Estimating, "InstallPath");
-
-					return EstimatingPath;
+					return GetFolderFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Estimating, "InstallPath");
 				}
 				catch
 				{
@@ -341,9 +329,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string SystemDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "System Directory");
-
-					return SystemDirectory;
+					return GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "System Directory");
 				}
 				catch
 				{
@@ -360,9 +346,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string SharedDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Shared Directory");
-
-					return SharedDirectory;
+					return GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Shared Directory");
 				}
 				catch
 				{
@@ -378,8 +362,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string TSOfficeDirectory = System.IO.Directory.GetParent(System.IO.Path.GetDirectoryName(SharedDirectory)).ToString() + @"\";
-					return TSOfficeDirectory;
+					return System.IO.Directory.GetParent(System.IO.Path.GetDirectoryName(SharedDirectory)).ToString() + @"\";
 				}
 				catch
 				{
@@ -411,9 +394,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string DocumentsDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Documents Directory");
-
-					return DocumentsDirectory;
+					return GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Documents Directory");
 				}
 				catch
 				{
@@ -429,9 +410,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string ApplicationDataDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Application Data Directory");
-
-					return ApplicationDataDirectory;
+					return GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Application Data Directory");
 				}
 				catch
 				{
@@ -447,9 +426,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string LocalApplicationDataDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Local Application Data Directory");
-
-					return LocalApplicationDataDirectory;
+					return GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Local Application Data Directory");
 				}
 				catch
 				{
@@ -465,9 +442,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string WorkstationDocumentsDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Workstation Documents Directory");
-
-					return WorkstationDocumentsDirectory;
+					return GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Workstation Documents Directory");
 				}
 				catch
 				{
@@ -483,9 +458,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string WorkstationAppDataDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Workstation App Data Directory");
-
-					return WorkstationAppDataDirectory;
+					return GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Workstation App Data Directory");
 				}
 				catch
 				{
@@ -501,9 +474,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			{
 				try
 				{
-					string WorkstationAllUsersDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Workstation All Users Directory");
-
-					return WorkstationAllUsersDirectory;
+					return GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Workstation All Users Directory");
 				}
 				catch
 				{

@@ -206,7 +206,6 @@ namespace Sage.Install.SparrowSDK.ToolKits
             {
                 Console.WriteLine("Updating Max Versions using PMD Version Automator toolkit.");
                 PMDVersionAutomator automator = new PMDVersionAutomator(VERSIONING_ACTION.SET_MAX_BY_SOURCE_UPDATE, VERSIONING_METHOD.SET_MAX_EQUALS_MINUS_ONE, Path.Combine(this._sPath, "PatchManifest.xml"), "", Path.Combine(this._sPath, "Files"), "");
-                bAllOK = automator.Apply;
                 bAllOK = automator.Execute();
                 if (bAllOK)
                 {

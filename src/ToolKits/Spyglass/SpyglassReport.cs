@@ -364,7 +364,8 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass
 				{
 					oXw.Formatting			= Formatting.Indented;
 					XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
-					ns.Add("xsi",  "http://www.w3.org/2001/XMLSchema-instance");					oXmlSer.Serialize( oXw, this, ns );
+					ns.Add("xsi",  "http://www.w3.org/2001/XMLSchema-instance");
+					oXmlSer.Serialize( oXw, this, ns );
 				}
 
 				// Copy the tmp file to the output file, inserting the xslt import line after the first line.
