@@ -147,9 +147,11 @@ namespace Sage.Install.SparrowSDK.CoreObjects
                 try
                 {
                     XmlSerializer xsInProduct = new XmlSerializer(typeof(Patch));
-                    TextReader readXML = new StreamReader(sFullyQualifiedPatchManifestXML);
-                    objAppUpgrade = (Patch)xsInProduct.Deserialize(readXML);
-                    readXML.Close();
+                    using (TextReader readXML = new StreamReader(sFullyQualifiedPatchManifestXML))
+                    {
+                        objAppUpgrade = (Patch)xsInProduct.Deserialize(readXML);
+                        readXML.Close();
+                    }
                 }
                 catch (Exception oException)
                 {
@@ -181,7 +183,7 @@ namespace Sage.Install.SparrowSDK.CoreObjects
             }
             catch
             {
-                bReturn = false;
+                bReturn = true;
             }
             return bReturn;
         }
@@ -189,10 +191,6 @@ namespace Sage.Install.SparrowSDK.CoreObjects
         {
             try
             {
-                if (File.Exists(sFullyQualifiedPatchManifestXML))
-                {
-                    File.Delete(sFullyQualifiedPatchManifestXML);
-                }
                 string sFullyQualifiedPatchManifestTEMP = sFullyQualifiedPatchManifestXML + ".tmp";
                 XmlSerializer xsInProduct = new XmlSerializer(typeof(Patch));
                 XmlTextWriter xtwInProduct = new XmlTextWriter(sFullyQualifiedPatchManifestTEMP, Encoding.UTF8);
@@ -203,24 +201,33 @@ namespace Sage.Install.SparrowSDK.CoreObjects
                     ns.Add("xsi", "http://www.w3.org/2001/XMLSchema-instance");
                     xsInProduct.Serialize(xtwInProduct, this, ns);
                 }
+                if (File.Exists(sFullyQualifiedPatchManifestXML))
+                {
+                    File.Delete(sFullyQualifiedPatchManifestXML);
+                }
                 //Now open the sFullyQualifiedPatchManifestXML file and insert the style sheet
                 string sLine;
-                TextReader readXML = new StreamReader(sFullyQualifiedPatchManifestTEMP);
-                TextWriter writeXML = new StreamWriter(sFullyQualifiedPatchManifestXML);
-                sLine = readXML.ReadLine();
-                writeXML.WriteLine(sLine);
-                writeXML.WriteLine(@"<?xml-stylesheet type=""text/xsl"" href=""PatchManifest.xsl""?>");
-                while ((sLine = readXML.ReadLine()) != null)
+                using (TextReader readXML = new StreamReader(sFullyQualifiedPatchManifestTEMP))
+                using (TextWriter writeXML = new StreamWriter(sFullyQualifiedPatchManifestXML))
                 {
+                    sLine = readXML.ReadLine();
                     writeXML.WriteLine(sLine);
+                    writeXML.WriteLine(@"<?xml-stylesheet type=""text/xsl"" href=""PatchManifest.xsl""?>");
+                    while ((sLine = readXML.ReadLine()) != null)
+                    {
+                        writeXML.WriteLine(sLine);
+                    }
+                    readXML.Close();
+                    writeXML.Close();
                 }
-                readXML.Close();
-                writeXML.Close();
                 File.Delete(sFullyQualifiedPatchManifestTEMP);
             }
             catch (Exception oException)
             {
-                MessageBox.Show("Exception = " + oException.ToString());
+                if (Environment.UserInteractive)
+                {
+                    MessageBox.Show("Exception = " + oException.ToString());
+                }
                 throw new
                     ApplicationException(
                     String.Format(Errors.FAILURE_PATCHMANIFEST_WRITING, sFullyQualifiedPatchManifestXML),

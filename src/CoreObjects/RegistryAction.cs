@@ -147,6 +147,7 @@ namespace Sage.Install.SparrowSDK.CoreObjects
                         {
                             key.SetValue(this._sValueName, this._oValueData);
                         }
+                        key.Close();
                     }
                 }
             }
@@ -184,6 +185,7 @@ namespace Sage.Install.SparrowSDK.CoreObjects
                         {
                             key.DeleteValue(this._sValueName);
                         }
+                        key.Close();
                     }
                 }
             }
@@ -205,7 +207,7 @@ namespace Sage.Install.SparrowSDK.CoreObjects
                 String sFunctionToPerform = this.ValueData;
                 if (this._sSubKey != "" && this._sValueName != "")
                 {
-                    RegistryKey key = this._rBaseKey.OpenSubKey(this._sSubKey, true);
+                    RegistryKey key = this._rBaseKey.OpenSubKey(this._sSubKey);
                     if (key != null)
                     {
                         if (key.GetValue(this._sValueName) != null)
@@ -222,6 +224,7 @@ namespace Sage.Install.SparrowSDK.CoreObjects
                                     break;
                             }                            
                         }
+                        key.Close();
                     }
                 }
             }
@@ -244,6 +247,7 @@ namespace Sage.Install.SparrowSDK.CoreObjects
                         {
                             key.SetValue(this._sValueName, this._oValueData);
                         }
+                        key.Close();
                     }
                 }
             }

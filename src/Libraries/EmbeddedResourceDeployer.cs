@@ -40,24 +40,26 @@ namespace Sage.Install.SparrowSDK.Libraries
 
 					if (null != inAssembly)
 					{
-						Stream sRead = inAssembly.GetManifestResourceStream(sResource);
-
-						if (null != sRead)
+						using (Stream sRead = inAssembly.GetManifestResourceStream(sResource))
 						{
-							System.IO.FileStream sWrite = new System.IO.FileStream(sDestinationFQFile, FileMode.Create, FileAccess.Write);
-
-							if (null != sWrite)
+							if (null != sRead)
 							{
-								StreamToFile(sRead, sWrite);
+								using (System.IO.FileStream sWrite = new System.IO.FileStream(sDestinationFQFile, FileMode.Create, FileAccess.Write))
+								{
+									if (null != sWrite)
+									{
+										StreamToFile(sRead, sWrite);
+									}
+									else
+									{
+										throw new System.ApplicationException( Sage.Install.SparrowSDK.Resources.Errors.COULD_NOT_WRITE);
+									}
+								}
 							}
 							else
 							{
-								throw new System.ApplicationException( Sage.Install.SparrowSDK.Resources.Errors.COULD_NOT_WRITE);
+								throw new System.ApplicationException( Sage.Install.SparrowSDK.Resources.Errors.COULD_NOT_RETRIEVE);
 							}
-						}
-						else
-						{
-							throw new System.ApplicationException( Sage.Install.SparrowSDK.Resources.Errors.COULD_NOT_RETRIEVE);
 						}
 					}
 				}

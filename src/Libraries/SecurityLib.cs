@@ -30,6 +30,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 			catch (Exception ex)
 			{
 				System.Windows.Forms.MessageBox.Show("Exception occurred. " + ex.Message);
+				throw;
 			}
 		}
 	}

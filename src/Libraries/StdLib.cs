@@ -147,6 +147,7 @@ namespace Sage.Install.SparrowSDK.Libraries
                     p.WaitForExit();
                     iExitCode = p.ExitCode;
                 }
+                p.Close();
             }
             catch
             {

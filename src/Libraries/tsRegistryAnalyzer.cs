@@ -30,6 +30,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 
 				HKLM_Software_Timberline_TimberlineOfficeDesktop = GetKey(@"Timberline Office Desktop");
 
+				RegistryKey rkAccountingInstalls = HKLM_Software_Timberline_OfficeInstalls_Accounting;
 				if (AccountingVersion != null)
 				{
 					HKLM_Software_Timberline_OfficeInstalls_Accounting = HKLM_Software_Timberline_OfficeInstalls_Accounting.OpenSubKey(AccountingVersion);
@@ -38,7 +39,10 @@ namespace Sage.Install.SparrowSDK.Libraries
 				{
 					HKLM_Software_Timberline_OfficeInstalls_Accounting = null;
 				}
+				if (rkAccountingInstalls != null)
+					rkAccountingInstalls.Close();
 
+				RegistryKey rkEstimatingInstalls = HKLM_Software_Timberline_OfficeInstalls_Estimating;
 				if (EstimatingVersion != null)
 				{
 					HKLM_Software_Timberline_OfficeInstalls_Estimating = HKLM_Software_Timberline_OfficeInstalls_Estimating.OpenSubKey(EstimatingVersion);
@@ -47,6 +51,8 @@ namespace Sage.Install.SparrowSDK.Libraries
 				{
 					HKLM_Software_Timberline_OfficeInstalls_Estimating = null;
 				}
+				if (rkEstimatingInstalls != null)
+					rkEstimatingInstalls.Close();
 
 				if (HKLM_Software_Timberline != null)
 				{
@@ -67,7 +73,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 				{
 					string sInstallType = GetStringFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Accounting, "InstallType");
 
-					if (sInstallType == "SERVER" && SystemDirectory != null)
+					if (sInstallType == "SERVER" && SystemDirectory != "")
 					{
 						return true;
 					}
@@ -90,7 +96,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 				{
 					string sInstallType = GetStringFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Accounting, "InstallType");
 
-					if (sInstallType == "CLIENT" && SystemDirectory != null && WorkstationSystemDirectory != null)
+					if (sInstallType == "CLIENT" && SystemDirectory != "" && WorkstationSystemDirectory != "")
 					{
 						return true;
 					}
@@ -113,7 +119,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 				{
 					string sClientType = GetStringFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Accounting, "ClientType");
 
-					if (IsClient && sClientType == "LOCAL" && SystemDirectory != null && WorkstationSystemDirectory != null)
+					if (IsClient && sClientType == "LOCAL" && SystemDirectory != "" && WorkstationSystemDirectory != "")
 					{
 						return true;
 					}
@@ -136,7 +142,7 @@ namespace Sage.Install.SparrowSDK.Libraries
 				{
 					string sClientType = GetStringFromRegistryValue(HKLM_Software_Timberline_OfficeInstalls_Accounting, "ClientType");
 
-					if (sClientType == "PARTIAL" && SystemDirectory != null && WorkstationSystemDirectory != null)
+					if (sClientType == "PARTIAL" && SystemDirectory != "" && WorkstationSystemDirectory != "")
 					{
 						return true;
 					}
@@ -208,7 +214,10 @@ namespace Sage.Install.SparrowSDK.Libraries
 
 			foreach (string sPath in sSubPathList)
 			{
+				RegistryKey rkParentKey = rkRegKey;
 				rkRegKey = rkRegKey.OpenSubKey(sPath);
+				if (rkParentKey != HKLM_Software_Timberline)
+					rkParentKey.Close();
 
 				if (rkRegKey == null)
 					break;
@@ -488,12 +497,19 @@ namespace Sage.Install.SparrowSDK.Libraries
 		{
 			get
 			{
-				string WorkstationSystemDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Workstation System Directory");
+				try
+				{
+					string WorkstationSystemDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Workstation System Directory");
 
-				if (String.IsNullOrEmpty(WorkstationSystemDirectory))
-					WorkstationSystemDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Workstation Directory");
+					if (String.IsNullOrEmpty(WorkstationSystemDirectory))
+						WorkstationSystemDirectory = GetFolderFromRegistryValue(HKLM_Software_Timberline_General, "Workstation Directory");
 
-				return WorkstationSystemDirectory;
+					return WorkstationSystemDirectory;
+				}
+				catch
+				{
+					return "";
+				}
 			}
 			set { }
 		}

@@ -81,6 +81,20 @@ namespace SparrowSDK.Tests
             ApplicationException ex = Assert.Throws<ApplicationException>(() => Patch.LoadXML(file));
             Assert.Equal(string.Format(Errors.FAILURE_PATCHMANIFEST_READING, file), ex.Message);
             Assert.Contains(file, ex.Message);
+            new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+        }
+
+        [Fact]
+        public void WriteXmlThatFailsKeepsTheExistingManifest()
+        {
+            string file = Path.Combine(TestSupport.NewFolder(), "PatchManifest.xml");
+            File.WriteAllText(file, Manifest);
+            Patch patch = Patch.LoadXML(file);
+            ((Product)patch.Products[0]).Files.Add(new PatchFile());
+
+            ApplicationException ex = Assert.Throws<ApplicationException>(() => patch.WriteXML(file));
+            Assert.Equal(string.Format(Errors.FAILURE_PATCHMANIFEST_WRITING, file), ex.Message);
+            AssertSample(Patch.LoadXML(file));
         }
 
         [Fact]

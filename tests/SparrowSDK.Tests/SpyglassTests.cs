@@ -73,6 +73,13 @@ namespace SparrowSDK.Tests
         {
             SamplePatch sample = new SamplePatch();
             AssertResult(sample.Run<ValidateFileProductAssemblyVersions>(), SPYGLASS_TESTRESULT_FLAGS.Success, "versions match.");
+            Assert.DoesNotContain(AppDomain.CurrentDomain.GetAssemblies(), a => !a.IsDynamic && a.Location == sample.App.Source());
+
+            PatchFile unversioned = TestSupport.NewFile("Plain.dll", Path.Combine(sample.Root, "Files"), "1.0.0.0", null);
+            File.WriteAllText(unversioned.Source(), "no version resource");
+            sample.Product.Files.Add(unversioned);
+            AssertResult(sample.Run<ValidateFileProductAssemblyVersions>(), SPYGLASS_TESTRESULT_FLAGS.Warning, "Error attempting to read version");
+            sample.Product.Files.Remove(unversioned);
 
             TestSupport.WriteDll(sample.App.Source(), "1.2.3.4", "1.2.0.0");
             AssertResult(sample.Run<ValidateFileProductAssemblyVersions>(), SPYGLASS_TESTRESULT_FLAGS.Warning, "versions do not match");
@@ -101,6 +108,8 @@ namespace SparrowSDK.Tests
             AssertResult(sample.Run<ValidatePatchVersionStringIntegrity>(), SPYGLASS_TESTRESULT_FLAGS.Success, "found in AssociatedApplications String.");
 
             sample.Patch.AssociatedApplications = "Accounting";
+            AssertResult(sample.Run<ValidatePatchVersionStringIntegrity>(), SPYGLASS_TESTRESULT_FLAGS.Failure, "not found AssociatedApplications String.");
+            sample.Patch.AssociatedApplications = "Accounting, EstimatingPlus";
             AssertResult(sample.Run<ValidatePatchVersionStringIntegrity>(), SPYGLASS_TESTRESULT_FLAGS.Failure, "not found AssociatedApplications String.");
 
             sample.Patch.Products.RemoveAt(1);
@@ -239,6 +248,8 @@ namespace SparrowSDK.Tests
         {
             using (TimberlineRegistry timberline = new TimberlineRegistry())
             {
+                timberline.Key("OfficeInstalls");
+                AssertDetail(new SamplePatch().Run<ReportRegistryValues>(), "[WorkstationSystemDirectory] = ");
                 timberline.Key("General").SetValue("CDVersion", "16.2");
                 AssertDetail(new SamplePatch().Run<ReportRegistryValues>(), "[CDVersion] = 16.2");
             }
@@ -253,6 +264,8 @@ namespace SparrowSDK.Tests
                 Microsoft.Win32.RegistryKey version = timberline.Key(@"OfficeInstalls\Accounting\9.9");
                 version.SetValue("InstallPath", TestSupport.NewFolder());
                 version.SetValue("InstallType", "SERVER");
+                AssertDetail(new SamplePatch().Run<ReportAccountingConfigurations>(), "Is this an Accounting Server machine (True/False)? False");
+                timberline.Key("General").SetValue("System Directory", TestSupport.NewFolder());
                 TestResult result = new SamplePatch().Run<ReportAccountingConfigurations>();
                 AssertDetail(result, "Is Accounting Installed (True/False)? True");
                 AssertDetail(result, "Is this an Accounting Server machine (True/False)? True");

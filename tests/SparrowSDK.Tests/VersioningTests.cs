@@ -78,16 +78,17 @@ namespace SparrowSDK.Tests
         public void SourceUpdateSetsMaxOneBelowEachFileVersionAndSkipsInteropFiles()
         {
             string root = TestSupport.NewFolder();
-            string manifest = WriteManifest(root, new Product("Accounting", "2.0", "App.dll"), "App.dll", "Lib.dll", "Interop.Word.dll");
+            string manifest = WriteManifest(root, new Product("Accounting", "2.0", "App.dll"), "App.dll", "Lib.dll", "Interop.Word.dll", "Core.dll");
             TestSupport.WriteDll(Path.Combine(root, "Files", "App.dll"), "1.2.3.4");
             TestSupport.WriteDll(Path.Combine(root, "Files", "Lib.dll"), "4.5.6.0");
+            TestSupport.WriteDll(Path.Combine(root, "Files", "Core.dll"), "2.1.0.0");
             TestSupport.WriteDll(Path.Combine(root, "Files", "Interop.Word.dll"), "7.0.0.1");
 
             PMDVersionAutomator automator = new PMDVersionAutomator(VERSIONING_ACTION.SET_MAX_BY_SOURCE_UPDATE,
                 VERSIONING_METHOD.SET_MAX_EQUALS_MINUS_ONE, manifest, "", Path.Combine(root, "Files"), "");
 
             Assert.True(automator.Execute());
-            Assert.Equal(new[] { "1.2.3.3", "4.5.5.9999", "" }, MaxVersions(manifest));
+            Assert.Equal(new[] { "1.2.3.3", "4.5.5.9999", "", "2.0.9999.9999" }, MaxVersions(manifest));
         }
 
         [Fact]
@@ -134,6 +135,22 @@ namespace SparrowSDK.Tests
             Assert.True(new PMDVersionAutomator(VERSIONING_ACTION.SET_MAX_BY_SECONDARY_PMD,
                 VERSIONING_METHOD.SET_MAX_EQUALS_MINUS_ONE, manifest, secondaryManifest, root, "").Execute());
             Assert.Equal(new[] { "1.2.3.3" }, MaxVersions(manifest));
+        }
+
+        [Fact]
+        public void ExecuteFailsWhenAFileCannotBeVersioned()
+        {
+            string root = TestSupport.NewFolder();
+            Product product = new Product("Desktop", "2.0", "Key.dll");
+            product.DetachedKeyFile = true;
+            PatchFile file = TestSupport.NewFile("App.dll", Path.Combine(root, "Files"), "1.0.0.0", null);
+            file.TargetFile = null;
+            product.Files.Add(file);
+            string manifest = WriteManifest(root, product);
+            TestSupport.WriteDll(file.Source(), "1.2.3.4");
+
+            Assert.False(new PMDVersionAutomator(VERSIONING_ACTION.SET_MAX_BY_SOURCE_UPDATE,
+                VERSIONING_METHOD.SET_MAX_EQUALS_MINUS_ONE, manifest, "", Path.Combine(root, "Files"), "").Execute());
         }
     }
 }

@@ -197,7 +197,7 @@ namespace Sage.Install.SparrowSDK.ToolKits
                                                 }
                                                 else if( rev.Minor > 0 && rev.Build == 0 && rev.Revision == 0 )
                                                 {
-                                                    rev = new Version( rev.Major, rev.Minor, 0, 0);
+                                                    rev = new Version( rev.Major, rev.Minor - 1, 9999, 9999);
                                                 }
                                                 pfile.MaxVersion = rev.ToString();
                                             }
@@ -210,6 +210,7 @@ namespace Sage.Install.SparrowSDK.ToolKits
                                 }
                                 catch
                                 {
+                                    return false;
                                 }
                             }
                         }

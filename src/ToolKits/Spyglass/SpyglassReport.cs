@@ -369,22 +369,23 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass
 				}
 
 				// Copy the tmp file to the output file, inserting the xslt import line after the first line.
-				TextReader	tr				= new StreamReader( sFullyQualifiedInputTmpFilename );
-				TextWriter	tw				= new StreamWriter( sFullyQualifiedOutputFilename );
-
-				// Read first line of the tmp file.
-				line						= tr.ReadLine();
-				tw.WriteLine( line );
-
-				tw.WriteLine( "<?xml-stylesheet type=\"text/xsl\" href=\"\\\\reports.example\\intranet\\BuildWeb\\Tools\\XSLT\\SpyglassReport.xsl\"?>" );
-
-				while ( false == ( null == ( line = tr.ReadLine() ) ) )
+				using ( TextReader	tr		= new StreamReader( sFullyQualifiedInputTmpFilename ) )
+				using ( TextWriter	tw		= new StreamWriter( sFullyQualifiedOutputFilename ) )
 				{
+					// Read first line of the tmp file.
+					line					= tr.ReadLine();
 					tw.WriteLine( line );
-				}
 
-				tr.Close();
-				tw.Close();
+					tw.WriteLine( "<?xml-stylesheet type=\"text/xsl\" href=\"\\\\reports.example\\intranet\\BuildWeb\\Tools\\XSLT\\SpyglassReport.xsl\"?>" );
+
+					while ( false == ( null == ( line = tr.ReadLine() ) ) )
+					{
+						tw.WriteLine( line );
+					}
+
+					tr.Close();
+					tw.Close();
+				}
 
 				// cleanup
 				File.Delete( sFullyQualifiedInputTmpFilename );

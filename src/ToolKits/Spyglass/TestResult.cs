@@ -169,7 +169,7 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass
 		public string TimeStamp
 		{
 			get { return _dtTimeStamp.ToString(); }
-			set { _dtTimeStamp = DateTime.Now; }
+			set { _dtTimeStamp = (value == null) ? DateTime.Now : DateTime.Parse(value); }
 		}
 
 		[XmlAttribute(DataType="string")]

@@ -54,7 +54,7 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 									vProdVer = new Version(oFileVerInfo.ProductVersion);
 									try
 									{
-										vAssemblyVer = Assembly.LoadFile(sFilePath).GetName().Version;
+										vAssemblyVer = AssemblyName.GetAssemblyName(sFilePath).Version;
 									}
 									catch
 									{
@@ -107,6 +107,7 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 								{
 									oTestResult.Details.Add(new Detail("   Error attempting to read version " +
 										"information.  Exception = " + e.Message, "", SPYGLASS_TESTRESULT_FLAGS.Warning));
+									oTestResult.eStatusFlags |= SPYGLASS_TESTRESULT_FLAGS.Warning;
 								}
 							}
 						}

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Sage.Install.SparrowSDK.CoreObjects;
 using Sage.Install.SparrowSDK.Libraries;
 
@@ -59,7 +60,7 @@ namespace Sage.Install.SparrowSDK.ToolKits.Spyglass.Tests
 					}
 					else
 					{
-						if (0 <= sAssociatedApplications.ToLower().IndexOf(oProduct.Name.ToLower()))
+						if (Regex.IsMatch(sAssociatedApplications, @"(?<!\w)" + Regex.Escape(oProduct.Name) + @"(?!\w)", RegexOptions.IgnoreCase))
 						{
 							oTestResult.Details.Add(new Detail("   Product Version = '', Product Name " +
 								"found in AssociatedApplications String.", "",
